@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Currently empty; it adds no behaviour.
+/// </summary>
+public class UnityPluginsForIOS : MonoBehaviour 
+{
+}
