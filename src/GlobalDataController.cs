@@ -54,16 +54,16 @@ public class GlobalDataController
 	}
 	
 	/// <summary>
-	/// Calls a no-argument Java method on the current Android activity, so it works only on
-	/// Android.
+	/// Calls a Java method on the current Android activity with the given arguments, so it works
+	/// only on Android.
 	/// </summary>
-	public void CallFuncForAndroid(string func)
+	public void CallFuncForAndroid(string func, params object[] args)
 	{
 		using(AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
         	{
            		using(AndroidJavaObject activity = jc.GetStatic<AndroidJavaObject>("currentActivity"))
 			{
-			        activity.Call(func);
+			        activity.Call(func, args);
 			}
        		}  
 	}

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.IO;
-using UnityEngine.SocialPlatforms;
 
 /// <summary>
 /// Title screen: buttons, best distance, sound toggle and sharing.
