@@ -84,8 +84,8 @@ public class BackgroundMusicController : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Follows the camera so the music is heard at the listener, and plays quieter in GameScene
-	/// (0.4) than elsewhere (0.8). The volume is remembered so CheckBGMusicState can restore it.
+	/// Follows the camera so the music is heard at the listener, and plays quieter in the game scene,
+	/// Game (0.4), than elsewhere (0.8). The volume is remembered so CheckBGMusicState can restore it.
 	/// </summary>
 	public void ChangePositionAndLoud()
 	{
@@ -94,7 +94,7 @@ public class BackgroundMusicController : MonoBehaviour
 		
 		if(PlayerPrefsController.Instance.bgMusicState == AudioState.turnOn)
 		{
-			if(Application.loadedLevelName == "GameScene")
+			if(Application.loadedLevelName == "Game")
 			{
 				audioSrc.volume = 0.4f;
 			}else{

@@ -122,6 +122,11 @@ public class EndingController : MonoBehaviour
 		PlayerPrefs.SetInt("SecondScore", newRanks[1]);
 		PlayerPrefs.SetInt("ThirdScore", newRanks[2]);
 		ShowScore(newRanks);
+		
+		if(iResult > iFirst)
+		{
+			ShowNewRecord();
+		}
 	}
 	
 	private void ReportScore(int score)

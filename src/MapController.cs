@@ -118,14 +118,14 @@ public class MapController : MonoBehaviour
     {
         int iRes = 0;
         if (iInsertCount == 0) {
-            // Random.Range(0,2) returns 0 or 1, so the test always passes and the first insert
-            // always uses dir 2.
-            int a = Random.Range(0,2);
+            // Random.Range(0,3) returns 0 to 2: the first insert goes right (dir 2) two times in
+            // three, else left.
+            int a = Random.Range(0,3);
             if (a <= 1)
                 iRes = 2;
         }
         if (iInsertCount == 1) {
-            int a = Random.Range(0,2);
+            int a = Random.Range(0,3);
             if (a <= 1) {
                 iRes = 1;
             } else {

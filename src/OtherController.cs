@@ -21,12 +21,11 @@ public class OtherController : MonoBehaviour
 
     public void RandomIndex()
     {
-        // The int overload of Random.Range excludes its maximum, so the last name in the list is
-        // never chosen.
-        int a = UnityEngine.Random.Range (0, spriteNames.Length - 1);
+        // The int overload of Random.Range excludes its maximum, so every name can be chosen.
+        int a = UnityEngine.Random.Range (0, spriteNames.Length);
         GetComponent <tk2dSprite> ().SetSprite (spriteNames [a]);
-        // Random.Range(0, 1) with int arguments always returns 0, so b is 0.
-        float b = UnityEngine.Random.Range (0, 1);
+        // The float overload: about six in ten decorations are removed.
+        float b = UnityEngine.Random.Range (0f, 1f);
         if (b > 0.4) {
             Destroy (gameObject);
         }
