@@ -62,6 +62,8 @@ public class AdditivedController : MonoBehaviour
 		GameObject gGameTemp = new GameObject();
 		gGameTemp.transform.parent = gameObject.transform;
 		gGameTemp.transform.localPosition = new Vector3(0, -3 + 3 * i, 1);
+		// A row enters the queue when it is made, so rows cycle from the lowest up.
+		gGameQueue.Enqueue(gGameTemp);
 
 		int count = 2 + i % 2;
 		for (int j = 0; j < count; j++)
@@ -81,11 +83,6 @@ public class AdditivedController : MonoBehaviour
 			go.GetComponent<tk2dSpriteAnimator>().Play("Bubble");
 			yield return new WaitForSeconds(0.03f);
 		}
-		
-		// A row only enters the queue after its coroutine finishes, so calling
-		// ChangeGameObjectsIndex before the first rows complete dequeues from an empty queue and
-		// throws.
-		gGameQueue.Enqueue(gGameTemp);
 	}
 	
 	/// <summary>

@@ -57,6 +57,7 @@ public class EndingController : MonoBehaviour
                 tex.ReadPixels (new Rect(0,0,width,height), 0, 0, true);
 
                 byte[]  imagebytes = tex.EncodeToPNG();
+                Destroy(tex);
                 System.IO.File.WriteAllBytes(Application.persistentDataPath + "/corridor.png", imagebytes);
 		
 		ShareController.Instance.ShareContent("#别停下来#用你的手指来逃脱死亡吧！", Application.persistentDataPath + "/corridor.png");

@@ -97,7 +97,9 @@ public class GameController : MonoBehaviour
 	
 	public IEnumerator CreateEnding()
 	{
-		// The result value is copied from the move counter after a delay of 0.3 seconds.
+		// The result value is copied from the move counter after a delay of 0.3 seconds. Until then
+		// no result screen is set, so a death after a revive waits for its own.
+		gEnding = null;
 		yield return new WaitForSeconds(0.3f);
 		gEnding = Instantiate(Resources.Load("Ending")as GameObject) as GameObject;
 		gEnding.GetComponent<EndingController>().iResult = gControl.GetComponent<CtController>().iMoveNum;
@@ -107,11 +109,15 @@ public class GameController : MonoBehaviour
 	void Update ()
 	{
 		// The ending plays only once the game-over flag is set and the result screen exists;
-		// bIsGameOver then keeps it from starting a second time.
+		// bIsGameOver then keeps it from starting a second time, until a revive clears the flag.
 		if(GlobalDataController.GetInstance().isGameOver && !bIsGameOver && gEnding)
 		{
 			StartCoroutine(gEnding.GetComponent<EndingController>().OnEndingEnter());
 			bIsGameOver = true;
+		}
+		if(!GlobalDataController.GetInstance().isGameOver)
+		{
+			bIsGameOver = false;
 		}
 		
 		if(Application.platform == RuntimePlatform.Android)

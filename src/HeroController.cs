@@ -182,7 +182,7 @@ public class HeroController : MonoBehaviour
     void InitHeroOtherStage()
     {
         gCurStage = gReviveStage;
-        gPreStage = gCurStage.GetComponent<StageController> ().GetParentStage ();
+        gPreStage = gCurStage.GetComponent<StageController> ().GetChildStage ();
     }
 
     public void ReviveHero()

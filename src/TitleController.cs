@@ -53,6 +53,7 @@ public class TitleController : MonoBehaviour
         WWW www = new WWW(Application.streamingAssetsPath + "/shareImage.png");
         yield return www;
         byte[] imagebytes = www.texture.EncodeToPNG();
+        www.Dispose();
         File.WriteAllBytes(imagePath, imagebytes);
         ShareController.Instance.ShareContent("#别停下来#用你的手指来逃脱死亡吧！", imagePath);
     }

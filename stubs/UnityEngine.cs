@@ -27,7 +27,11 @@ namespace UnityEngine
         public override string ToString() => Dead(this) ? "null" : name;
 
         public static Object Instantiate(Object original) => Host.Instantiate(original);
-        public static void Destroy(Object obj) => Host.destroying.Add((GameObject)obj);
+        public static void Destroy(Object obj)
+        {
+            if (obj is GameObject go) Host.destroying.Add(go);
+            else obj.destroyed = true; // an asset such as a texture
+        }
         public static void DontDestroyOnLoad(Object target) => ((target as Component)?.gameObject ?? (GameObject)target).kept = true;
         public static Object FindObjectOfType(Type type) =>
             Host.Live().SelectMany(go => go.components).FirstOrDefault(type.IsInstanceOfType);
@@ -281,10 +285,11 @@ namespace UnityEngine
     }
 
     // Reads a file path or a file:// address.
-    public class WWW
+    public class WWW : IDisposable
     {
         readonly string url;
         public WWW(string url) => this.url = url;
+        public void Dispose() { } // nothing native is held
 
         public Texture2D texture
         {

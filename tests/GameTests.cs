@@ -193,5 +193,10 @@ public class GameTests
         Assert.Equal(count + 3, Stages().Count);
         Assert.Same(reviveStage, Stages().OrderBy(s => s.transform.localPosition.y).First());
         Assert.Equal("main_stage_3", reviveStage.GetComponent<tk2dSprite>().spriteName);
+        // The second life pauses on the back key and its death gets a result screen of its own.
+        Play.Do("key Escape");
+        Assert.Equal(0, Time.timeScale);
+        Play.Do("click BackGameBtn", "key LeftArrow", "wait 2");
+        Assert.Equal(1, PlayerPrefs.GetInt("HighScore"));
     }
 }
