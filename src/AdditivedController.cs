@@ -75,9 +75,9 @@ public class AdditivedController : MonoBehaviour
 				// Two-bubble rows are re-centred to x = -1 and 1, with the other decorations at -3
 				// and 3.
 				go.transform.localPosition = new Vector3(-1 + 2 * j,0,0);
-				GameObject gg = CreateObject(gOtherPrefab, new Vector3(-3 + 6 * j,0,0), gGameTemp);
+				CreateObject(gOtherPrefab, new Vector3(-3 + 6 * j,0,0), gGameTemp);
 			}else if(j != 2){
-				GameObject gg = CreateObject(gOtherPrefab, new Vector3(-1.5f + 3 * j,0,0), gGameTemp);
+				CreateObject(gOtherPrefab, new Vector3(-1.5f + 3 * j,0,0), gGameTemp);
 			}
 
 			go.GetComponent<tk2dSpriteAnimator>().Play("Bubble");
