@@ -50,14 +50,14 @@ public class GameController : MonoBehaviour
 	
 	private void InitHelp()
 	{
-		gHelp = Instantiate(Resources.Load("Help")as GameObject) as GameObject;
+		gHelp = Instantiate(Resources.Load("Help")) as GameObject;
 		gHelp.transform.localPosition = new Vector3(0,0,-7);
 		gHelp.GetComponent<HelpController>().SetControl(gControl);
 	}
 	
 	private void InitMap()
 	{
-		gMap = Instantiate(Resources.Load("Map")as GameObject) as GameObject;
+		gMap = Instantiate(Resources.Load("Map")) as GameObject;
 		gMap.transform.parent = gMiddleGround.transform;
 		gMap.transform.localPosition = new Vector3(0,0,-3);
 
@@ -67,14 +67,14 @@ public class GameController : MonoBehaviour
 	
 	private void InitAdditiveGround()
 	{
-		gAdditiveGround = Instantiate(Resources.Load("AdditivedGround")as GameObject) as GameObject;
+		gAdditiveGround = Instantiate(Resources.Load("AdditivedGround")) as GameObject;
 		gAdditiveGround.transform.parent = gMiddleGround.transform;
 		gAdditiveGround.transform.localPosition = new Vector3(0,0,4);
 	}
 	
 	private void InitHero()
 	{
-		gHero = Instantiate(Resources.Load("Hero")as GameObject) as GameObject;
+		gHero = Instantiate(Resources.Load("Hero")) as GameObject;
 		gHero.transform.parent = gMiddleGround.transform;
 		gHero.transform.localPosition = new Vector3(0,1.268f,-3);
 		// The hero starts on the stage the map reports at index 4.
@@ -86,7 +86,7 @@ public class GameController : MonoBehaviour
 	
 	private void InitControl()
 	{
-		gControl = Instantiate(Resources.Load("Control")as GameObject) as GameObject;
+		gControl = Instantiate(Resources.Load("Control")) as GameObject;
 		gControl.transform.localPosition = new Vector3(0,0,-5);
 		gControl.GetComponent<CtController>().gHero = gHero;
 		gControl.GetComponent<CtController>().gMap = gMap;
@@ -101,7 +101,7 @@ public class GameController : MonoBehaviour
 		// no result screen is set, so a death after a revive waits for its own.
 		gEnding = null;
 		yield return new WaitForSeconds(0.3f);
-		gEnding = Instantiate(Resources.Load("Ending")as GameObject) as GameObject;
+		gEnding = Instantiate(Resources.Load("Ending")) as GameObject;
 		gEnding.GetComponent<EndingController>().iResult = gControl.GetComponent<CtController>().iMoveNum;
 	}
 	
